@@ -327,7 +327,7 @@ namespace ValtaFen
                         for(int j = 0; j < all_lines_size; j++)
                         {
                             if (lines[i].is_joined(all_lines[j]))
-                                add_joined_line(figure, all_lines[j]);
+                                add_joined_line(figure, lines[i]);
                         }
                     }
                     return figure;
@@ -411,9 +411,9 @@ namespace ValtaFen
         }
 
         /// <summary>
-        /// Orders the shared corners into a polyline. Up to three sides a vertex is accepted within
-        /// MAX_DIS_JOINED_LINES, and null is returned when a side does not touch the previous end.
-        /// The figure needs at least two sides.
+        /// Orders the shared corners into a polyline, whichever way each side was drawn. A vertex is
+        /// accepted within MAX_DIS_JOINED_LINES, and null is returned when a side does not touch the
+        /// previous end. The figure needs at least two sides.
         /// </summary>
         public static List<Point>get_figure_points(List<GeomStrokeLine> figure)
         {
@@ -430,7 +430,7 @@ namespace ValtaFen
             {
                 points.Add(figure[0].GetEndPoint());
                 points.Add(figure[0].GetStartPoint());
-                points.Add(figure[1].GetEndPoint());
+                points.Add(figure[1].GetStartPoint());
             }
             else if (intersect_point(figure[0].GetEndPoint(), figure[1].GetStartPoint()))
             {
@@ -440,12 +440,9 @@ namespace ValtaFen
             }
             else if (intersect_point(figure[0].GetEndPoint(), figure[1].GetEndPoint()))
             {
-                // When the first two sides meet end to end, this returns at once with three points
-                // and ignores any further sides.
                 points.Add(figure[0].GetStartPoint());
                 points.Add(figure[0].GetEndPoint());
                 points.Add(figure[1].GetStartPoint());
-                return points;
             }
             else
             {
@@ -1416,9 +1413,7 @@ namespace ValtaFen
             yr = center.Y - topY;
             if (xr == yr)
                 return false;
-            // Despite the name, this picks the shorter half-axis, so both half-axes must exceed 50
-            // and the shorter one must not exceed 1000.
-            double long_half = xr > yr ? yr : xr;
+            double long_half = xr > yr ? xr : yr;
             if (long_half > 1000 || long_half < MIN_LINE_LENGTH/2)
                 return false;
             Point f1 = new Point();

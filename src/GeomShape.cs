@@ -374,13 +374,13 @@ namespace ValtaFen
 		        || (Math.Abs(angle2 - 90) <= MAX_THRED_ANGLE_RANGE)
 		        || (Math.Abs(angle3 - 90) <= MAX_THRED_ANGLE_RANGE))
 	        {
-		        if ((Math.Abs(GeomCommon.get_angle(m_lines[0]) - GeomCommon.get_angle(m_lines[2])) <= MAX_THRED_ANGLE_RANGE) 
-			        && !(Math.Abs(GeomCommon.get_angle(m_lines[1]) - GeomCommon.get_angle(m_lines[3])) <= MAX_THRED_ANGLE_RANGE))
+		        if ((Math.Abs(Math.Abs(GeomCommon.get_angle(m_lines[0]) - GeomCommon.get_angle(m_lines[2])) - 180) <= MAX_THRED_ANGLE_RANGE) 
+			        && !(Math.Abs(Math.Abs(GeomCommon.get_angle(m_lines[1]) - GeomCommon.get_angle(m_lines[3])) - 180) <= MAX_THRED_ANGLE_RANGE))
 		        {
 			        return true;
 		        }
-		        else if (!(Math.Abs(GeomCommon.get_angle(m_lines[0]) - GeomCommon.get_angle(m_lines[2])) <= MAX_THRED_ANGLE_RANGE) 
-			        && (Math.Abs(GeomCommon.get_angle(m_lines[1]) - GeomCommon.get_angle(m_lines[3])) <= MAX_THRED_ANGLE_RANGE))
+		        else if (!(Math.Abs(Math.Abs(GeomCommon.get_angle(m_lines[0]) - GeomCommon.get_angle(m_lines[2])) - 180) <= MAX_THRED_ANGLE_RANGE) 
+			        && (Math.Abs(Math.Abs(GeomCommon.get_angle(m_lines[1]) - GeomCommon.get_angle(m_lines[3])) - 180) <= MAX_THRED_ANGLE_RANGE))
 		        {
 			        return true;
 		        }
