@@ -1153,7 +1153,7 @@ namespace ValtaFen
                     // The join tolerance grows with the side's length: a side of 100 gives 40, and
                     // a side of 250 gives 100. Long sides therefore accept wider gaps at their
                     // corners.
-                    double joined_dis = figure[i].GetLength()*40/MIN_LINE_LENGTH;
+                    double joined_dis = figure[temp].GetLength()*40/MIN_LINE_LENGTH;
                     for (int j = 0; j < num; j++)
                     {
                         // The self-check compares against figure[temp], the side reached on the
@@ -1479,7 +1479,8 @@ namespace ValtaFen
             if (have_intersect_point(ref l1, ref l2))
             {
                 // 与最小角度关系检查
-                if (Math.Abs(get_angle(l1) - get_angle(l2)) <= MIN_ANGLE_SAME_LINE)
+                double diff = Math.Abs(get_angle(l1) - get_angle(l2));
+                if (Math.Min(diff, 360 - diff) <= MIN_ANGLE_SAME_LINE)
                     return true;
                 else
                 {

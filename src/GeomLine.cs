@@ -47,6 +47,7 @@ namespace ValtaFen
 
         public double GetSlope()
         {
+            this.slope = (this.posEnd.Y - this.posStart.Y) / (this.posEnd.X - this.posStart.X);
             return slope;
         }
 

@@ -69,7 +69,7 @@ namespace ValtaFen
 	        return ret;
         }
 
-        public static bool adjust_point_coord(Point p1, Point p2)
+        public static bool adjust_point_coord(Point p1, ref Point p2)
         {
 	        bool ret;	
 	        double deltaX = Math.Abs(p1.X - p2.X);

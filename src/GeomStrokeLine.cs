@@ -82,7 +82,11 @@ namespace ValtaFen
         public bool is_joined(GeomStrokeLine l)
         {
 	        bool ret;	
-	        if (GeomCommon.is_list_contains_line(m_joined_lines_list, l))
+	        if (l.get_id() == m_id)
+	        {
+		        ret =  false;
+	        }
+	        else if (GeomCommon.is_list_contains_line(m_joined_lines_list, l))
 	        {
 		        ret =  true;
 	        }
@@ -129,7 +133,7 @@ namespace ValtaFen
         {
 	        this.SetLine(l);
 	        m_id = l.get_id();
-	        m_joined_lines_list = l.get_joined_lines();
+	        m_joined_lines_list = new List<GeomStrokeLine>(l.get_joined_lines());
         }
     }
 }

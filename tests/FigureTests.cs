@@ -45,6 +45,8 @@ namespace ValtaFen.Tests
             GeomStrokeLine b = sides(400, 100, 250, 360)[0];
             GeomStrokeLine far = sides(900, 900, 1000, 900)[0];
             Assert.Equal(new[] { b, a }, GeomCommon.find_figure(new List<GeomStrokeLine> { b }, new List<GeomStrokeLine> { a, far }));
+            b.find_joined_line(new List<GeomStrokeLine> { a, b, far });
+            Assert.Equal(new[] { a }, b.get_joined_lines());
 
             a = sides(100, 100, 400, 100)[0];
             b = sides(400, 100, 250, 360)[0];
@@ -192,6 +194,10 @@ namespace ValtaFen.Tests
                 Assert.Equal(points[i], figure[i].GetStartPoint());
                 Assert.Equal(points[i + 1], figure[i].GetEndPoint());
             }
+
+            Point p = new Point(110, 400);
+            Assert.True(GeomShape.adjust_point_coord(new Point(100, 100), ref p));
+            Assert.Equal(new Point(100, 400), p);
 
             figure = sides(100, 100, 400, 105, 398, 300, 102, 302, 100, 100);
             GeomShape.adjust_quadrangle(figure, GeomShape.GEOMSHAPE_TYPE.SQUARE);

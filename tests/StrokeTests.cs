@@ -50,6 +50,7 @@ namespace ValtaFen.Tests
             Assert.Equal(3, type);
             Assert.Equal(0.2, k, 1e-9);
             Assert.Equal(80, b, 1e-6);
+            Assert.Equal(k, new GeomLine(new Point(100, 100), new Point(400, 160)).GetSlope(), 1e-9);
             Assert.True(GeomCommon.getLine(Ink.stroke(100, 300, 400, 300), out k, out b, out type));
             Assert.Equal(1, type);
             Assert.Equal(300, b, 1e-9);
@@ -139,6 +140,10 @@ namespace ValtaFen.Tests
             Ink.near(new Point(100, 100), lines[0].GetStartPoint());
             Ink.near(new Point(500, 130), lines[0].GetEndPoint());
             Assert.Equal(new[] { lines[1] }, lines[0].get_joined_lines());
+            // Drawn leftward, the two pieces point near +180 and near -180 degrees.
+            lines = GeomCommon.get_lines(Ink.stroke(500, 130, 300, 130, 300, 100, 100, 100, 100, 300));
+            Assert.Equal(2, lines.Count);
+            Ink.near(new Point(100, 100), lines[0].GetEndPoint());
             Assert.Null(GeomCommon.get_lines(new List<Point> { new Point(0, 0), new Point(50, 0), new Point(100, 0) }));
         }
     }
