@@ -1153,7 +1153,7 @@ namespace ValtaFen
                     // The join tolerance grows with the side's length: a side of 100 gives 40, and
                     // a side of 250 gives 100. Long sides therefore accept wider gaps at their
                     // corners.
-                    double joined_dis = figure[temp].GetLength()*40/MIN_LINE_LENGTH;
+                    double joined_dis = figure[temp].GetLength()*MAX_DIS_JOINED_LINES/MIN_LINE_LENGTH;
                     for (int j = 0; j < num; j++)
                     {
                         // The self-check compares against figure[temp], the side reached on the

@@ -90,25 +90,25 @@ namespace ValtaFen
 	        {
 		        ret =  true;
 	        }
-	        else if (40.0 >= GeomCommon.get_point2point_dis(posStart, l.GetStartPoint()))
+	        else if (GeomCommon.MAX_DIS_JOINED_LINES >= GeomCommon.get_point2point_dis(posStart, l.GetStartPoint()))
 	        {
 		        m_joined_lines_list.Add(l);
 		        l.add_joined_line(this);
 		        ret =  true;
 	        }
-	        else if (40.0 >= GeomCommon.get_point2point_dis(posStart, l.GetEndPoint()))
+	        else if (GeomCommon.MAX_DIS_JOINED_LINES >= GeomCommon.get_point2point_dis(posStart, l.GetEndPoint()))
 	        {
 		        m_joined_lines_list.Add(l);
 		        l.add_joined_line(this);
 		        ret =  true;
 	        }
-	        else if (40.0 >= GeomCommon.get_point2point_dis(posEnd, l.GetStartPoint()))
+	        else if (GeomCommon.MAX_DIS_JOINED_LINES >= GeomCommon.get_point2point_dis(posEnd, l.GetStartPoint()))
 	        {
 		        m_joined_lines_list.Add(l);
 		        l.add_joined_line(this);
 		        ret =  true;
 	        }
-	        else if (40.0 >= GeomCommon.get_point2point_dis(posEnd, l.GetEndPoint()))
+	        else if (GeomCommon.MAX_DIS_JOINED_LINES >= GeomCommon.get_point2point_dis(posEnd, l.GetEndPoint()))
 	        {
 		        m_joined_lines_list.Add(l);
 		        l.add_joined_line(this);
