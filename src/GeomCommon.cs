@@ -111,14 +111,11 @@ namespace ValtaFen
                     if (gs.is_equilateral_triangle())
                     {
                         Console.WriteLine("图形为等边三角形！");
-                        Point p1 = new Point();
-                        Point p2 = new Point();
-                        double width = get_point2point_dis(points[0], points[1]);
                         // Rotating points[0] about points[1] by +60 or -60 degrees gives the two
                         // apexes of an equilateral triangle on that base. The candidate nearer the
                         // drawn third vertex is kept.
-                        p1 = get_rotate_vector(points[0],points[1],60);
-                        p2 = get_rotate_vector(points[0],points[1],300);
+                        Point p1 = get_rotate_vector(points[0],points[1],60);
+                        Point p2 = get_rotate_vector(points[0],points[1],300);
                         if (get_point2point_dis(points[2],p1) < get_point2point_dis(points[2],p2))
                         {
                             points[2] = p1;
@@ -145,13 +142,11 @@ namespace ValtaFen
                                 min_line = line_length[i];
                             }
                         }
-                        Point p_temp;
                         double angle = 0;
                         Point p1;
                         Point p2;
                         if (min_line == line_length[0])
                         {
-                            p_temp = points[1];
                             // points[0] is rotated about the shared vertex by the measured angle,
                             // in both directions. This keeps the angle but copies the length of
                             // the adjacent side, so the two sides become equal.
@@ -169,7 +164,6 @@ namespace ValtaFen
                         }
                         else if (min_line == line_length[1])
                         {
-                            p_temp = points[0];
                             angle = get_include_angle(points[1], points[0], points[2]);
                             p1 = get_rotate_vector(points[1], points[0], angle);
                             p2 = get_rotate_vector(points[1], points[0], 360 - angle);
@@ -184,7 +178,6 @@ namespace ValtaFen
                         }
                         else if (min_line == line_length[2])
                         {
-                            p_temp = points[2];
                             angle = get_include_angle(points[0], points[2], points[1]);
                             p1 = get_rotate_vector(points[0], points[2], angle);
                             p2 = get_rotate_vector(points[0], points[2], 360 - angle);
@@ -216,16 +209,13 @@ namespace ValtaFen
                         }
                         if (gs.is_rhombus())
                         {
-                            Point p1 = new Point();
-                            Point p2 = new Point();
-                            get_point2point_dis(points[0], points[1]);
                             // For a rhombus, the third vertex is rebuilt at the same distance from
                             // points[1] as points[0], keeping the drawn angle. The fourth vertex
                             // is then placed by rotating around points[2] by the supplementary
                             // angle on the matching side.
                             double angle = get_include_angle(points[0], points[1], points[2]);
-                            p1 = get_rotate_vector(points[0], points[1], angle);
-                            p2 = get_rotate_vector(points[0], points[1], 360 - angle);
+                            Point p1 = get_rotate_vector(points[0], points[1], angle);
+                            Point p2 = get_rotate_vector(points[0], points[1], 360 - angle);
                             if (get_point2point_dis(points[2], p1) >= get_point2point_dis(points[2], p2))
                             {
                                 points[2] = p2;
@@ -346,12 +336,11 @@ namespace ValtaFen
             // Returns the direction of the line in degrees, in the range -180 to 180, with y
             // growing downward as in WPF. A zero-length line divides by zero and gives NaN.
             Point start = l.GetStartPoint(), end = l.GetEndPoint();
-            double angle = 00;
             double x = end.X - start.X,
                    y = end.Y - start.Y;
             double angle_length = Math.Sqrt(Math.Pow(x, 2) + Math.Pow(y, 2));
             double angle_cos = x / angle_length;
-            angle = (180) / ((Math.PI) / (Math.Acos(angle_cos)));
+            double angle = 180 / (Math.PI / Math.Acos(angle_cos));
             if (y < 0)
                 angle = -angle;
             else if (y == 0 && x < 0)
@@ -979,8 +968,7 @@ namespace ValtaFen
             if (get_point2point_dis(points[0], points.Last()) < MIN_LINE_LENGTH) return false;
 
             double alx = 0, aly = 0, avgX = 0, avgY = 0;
-            double size = 0.0;
-            size = points.Count;
+            double size = points.Count;
             foreach (var p in points)
             {
                 alx += p.X;
@@ -1328,7 +1316,7 @@ namespace ValtaFen
                             var now = get_point2point_dis(points[size - 1 - i], start);
                             if (now < min) min = now;
                         }
-                        return min <= MAX_DIS_JOINED_LINES ? true : false;
+                        return min <= MAX_DIS_JOINED_LINES;
                     }
                     return false;
                 }

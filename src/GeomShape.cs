@@ -101,7 +101,6 @@ namespace ValtaFen
 
         public static void adjust_triangle(Point p1, Point p2, Point p3, GEOMSHAPE_TYPE type)
         {
-	        get_mid_point(p1, p2);
             if (type != GEOMSHAPE_TYPE.EQUILATERAL_TRIANGLE)
 	        {
 		
@@ -193,14 +192,12 @@ namespace ValtaFen
 
         public bool is_circle()
         {
-	        bool ret = false;
-	        return ret;
+	        return false;
         }
 
         public bool is_ellipse()
         {
-	        bool ret = false;
-	        return ret;
+	        return false;
         }
 
         public bool is_equilateral_triangle()
@@ -212,10 +209,6 @@ namespace ValtaFen
 	        }
 	        else
 	        {
-			        Point p0 = m_lines[0].GetStartPoint();
-			        Point p1 = m_lines[1].GetStartPoint();
-			        Point p2 = m_lines[2].GetStartPoint();
-			
 				        ret = true;
 	        }
 	        return ret;
