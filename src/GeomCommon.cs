@@ -131,21 +131,21 @@ namespace ValtaFen
                         Console.WriteLine("图形为等腰三角形！");
                         // These are the differences between pairs of side lengths. The smallest
                         // one marks the two sides that were meant to be equal.
-                        double[] line_length = { Math.Abs(lines[0].GetLength() - lines[1].GetLength()),
+                        double[] length_diff = { Math.Abs(lines[0].GetLength() - lines[1].GetLength()),
                                                        Math.Abs(lines[0].GetLength() - lines[2].GetLength()),
                                                        Math.Abs(lines[1].GetLength() - lines[2].GetLength())};
-                        double min_line = line_length[0];
+                        double min_diff = length_diff[0];
                         for (int i = 1; i < 3; i++)
                         {
-                            if (line_length[i] < min_line)
+                            if (length_diff[i] < min_diff)
                             {
-                                min_line = line_length[i];
+                                min_diff = length_diff[i];
                             }
                         }
                         double angle = 0;
                         Point p1;
                         Point p2;
-                        if (min_line == line_length[0])
+                        if (min_diff == length_diff[0])
                         {
                             // points[0] is rotated about the shared vertex by the measured angle,
                             // in both directions. This keeps the angle but copies the length of
@@ -162,7 +162,7 @@ namespace ValtaFen
                                 points[2] = p1;
                             }
                         }
-                        else if (min_line == line_length[1])
+                        else if (min_diff == length_diff[1])
                         {
                             angle = get_include_angle(points[1], points[0], points[2]);
                             p1 = get_rotate_vector(points[1], points[0], angle);
@@ -176,7 +176,7 @@ namespace ValtaFen
                                 points[2] = p1;
                             }
                         }
-                        else if (min_line == line_length[2])
+                        else if (min_diff == length_diff[2])
                         {
                             angle = get_include_angle(points[0], points[2], points[1]);
                             p1 = get_rotate_vector(points[0], points[2], angle);
@@ -525,24 +525,24 @@ namespace ValtaFen
             double dis3 = get_point2point_dis(l1.GetEndPoint(), l2.GetEndPoint());
 
             double min_dis = dis0;
-            int temp = 0;
+            int nearest = 0;
             if (min_dis > dis1)
             {
                 min_dis = dis1;
-                temp = 1;
+                nearest = 1;
             }
             if (min_dis > dis2)
             {
                 min_dis = dis2;
-                temp = 2;
+                nearest = 2;
             }
             if (min_dis > dis3)
             {
                 min_dis = dis3;
-                temp = 3;
+                nearest = 3;
             }
             double angle = 0;
-            switch (temp)
+            switch (nearest)
             {
                 case 0:
                     angle = GeomCommon.get_include_angle(l1.GetEndPoint(), l1.GetStartPoint(), l2.GetStartPoint(), l2.GetEndPoint());
@@ -649,14 +649,14 @@ namespace ValtaFen
                 }
             }
 
-            bool flag1;
+            bool merge_last_piece;
             // A final piece that is too short, or that never received an end point, is merged into
             // the previous side instead of being kept.
             if (line_first.GetLength() < thred_length)
-                flag1 = true;
+                merge_last_piece = true;
             else
-                flag1 = line_first.GetEndPoint().Equals(new Point(0, 0));
-            if (!flag1) lines.Add(line_first);
+                merge_last_piece = line_first.GetEndPoint().Equals(new Point(0, 0));
+            if (!merge_last_piece) lines.Add(line_first);
             else if (lines.Count != 0)
             {
                 lines.Last().SetEndPoint(line_first.GetEndPoint());
@@ -777,7 +777,7 @@ namespace ValtaFen
             GeomStrokeLine line_first = new GeomStrokeLine();
             line_first.SetStartPoint(points[0]);
             bool isInflectionArea = false;
-            int temp = 0;
+            int inflection_count = 0;
             for (int i = 2; i < size; i++)
             {
                 if (!isInflectionArea)
@@ -797,9 +797,9 @@ namespace ValtaFen
                             return false;
                         }
                         index = i - 1;
-                        temp++;
+                        inflection_count++;
                         // 第二条边起点和上一条起点相同，也可以考虑直接结束循环
-                        if (temp <= 1)
+                        if (inflection_count <= 1)
                         {
                             line_first = new GeomStrokeLine();
                             line_first.SetStartPoint(points[i - 1]);
@@ -834,8 +834,8 @@ namespace ValtaFen
                             return false;
                         }
                         index = i - 2;
-                        temp++;
-                        if (temp <= 1)
+                        inflection_count++;
+                        if (inflection_count <= 1)
                         {
                             line_first = new GeomStrokeLine();
                             line_first.SetStartPoint(points[i - 2]);
@@ -855,7 +855,7 @@ namespace ValtaFen
                 getArrowPoint(points[0], points[index], out p1, out p2);
                 // The head points are computed before this check, so p1 and p2 are filled even
                 // when the method returns false.
-                if (temp != 1 || index == 0)
+                if (inflection_count != 1 || index == 0)
                 {
                     GalvorioMeetingCommLib.ModGlobalCtl.Log("不符合条件，不是箭头", GalvorioMeetingCommLib.ModGlobalCtl.DebugLevelType.Important);
                     return false;
@@ -967,15 +967,15 @@ namespace ValtaFen
             if (points.Count < 2) return false;
             if (get_point2point_dis(points[0], points.Last()) < MIN_LINE_LENGTH) return false;
 
-            double alx = 0, aly = 0, avgX = 0, avgY = 0;
+            double sumX = 0, sumY = 0, avgX = 0, avgY = 0;
             double size = points.Count;
             foreach (var p in points)
             {
-                alx += p.X;
-                aly += p.Y;
+                sumX += p.X;
+                sumY += p.Y;
             }
-            avgX = alx / size;
-            avgY = aly / size;
+            avgX = sumX / size;
+            avgY = sumY / size;
             double numerator = 0;
             double denominator = 0;
             foreach (var p in points)
@@ -1125,7 +1125,7 @@ namespace ValtaFen
                 // 下一条直线的下标
                 int start_subscript = 0;
                 // 存储当前直线
-                int temp=0;
+                int current=0;
                 // 假设反方向
                 bool isReverse = true;
 
@@ -1134,20 +1134,20 @@ namespace ValtaFen
 
                 for (int i = 0; i < num; i++)
                 {
-                    temp = start_subscript;
+                    current = start_subscript;
                     points.Add(first);
                     int start_joined = 0;
                     int end_joined = 0;
                     // The join tolerance grows with the side's length: a side of 100 gives 40, and
                     // a side of 250 gives 100. Long sides therefore accept wider gaps at their
                     // corners.
-                    double joined_dis = figure[temp].GetLength()*MAX_DIS_JOINED_LINES/MIN_LINE_LENGTH;
+                    double joined_dis = figure[current].GetLength()*MAX_DIS_JOINED_LINES/MIN_LINE_LENGTH;
                     for (int j = 0; j < num; j++)
                     {
-                        // The self-check compares against figure[temp], the side reached on the
+                        // The self-check compares against figure[current], the side reached on the
                         // previous pass, not figure[i]. The walk follows the chain of joins rather
                         // than list order.
-                        if (figure[temp].get_id() != figure[j].get_id())
+                        if (figure[current].get_id() != figure[j].get_id())
                         {
                             if (get_point2point_dis(first, figure[j].GetStartPoint()) < joined_dis || get_point2point_dis(first, figure[j].GetEndPoint()) < joined_dis)
                                 start_joined++;
@@ -1189,19 +1189,19 @@ namespace ValtaFen
                     }
                 }
                 // 和第一个值相同可先不替换
-                if (points.Last().X != figure[temp].GetEndPoint().X || points.Last().Y != figure[temp].GetEndPoint().Y)
+                if (points.Last().X != figure[current].GetEndPoint().X || points.Last().Y != figure[current].GetEndPoint().Y)
                 {
                     // The closing vertex overwrites points[0] and is appended at the end, so the
                     // list holds one more point than there are sides and the last point equals the
                     // first. figure_correction counts sides as points.Count - 1 because of this.
-                    points[0] = new Point(figure[temp].GetEndPoint().X, figure[temp].GetEndPoint().Y);
-                    points.Add(new Point(figure[temp].GetEndPoint().X, figure[temp].GetEndPoint().Y));
+                    points[0] = new Point(figure[current].GetEndPoint().X, figure[current].GetEndPoint().Y);
+                    points.Add(new Point(figure[current].GetEndPoint().X, figure[current].GetEndPoint().Y));
                 }
                 else
                 {
 
-                    points[0] = new Point(figure[temp].GetStartPoint().X, figure[temp].GetStartPoint().Y);
-                    points.Add(new Point(figure[temp].GetStartPoint().X, figure[temp].GetStartPoint().Y));
+                    points[0] = new Point(figure[current].GetStartPoint().X, figure[current].GetStartPoint().Y);
+                    points.Add(new Point(figure[current].GetStartPoint().X, figure[current].GetStartPoint().Y));
                 }
                 
                 // The perimeter must lie between 50 and 1080 times the side count, for example
@@ -1451,9 +1451,9 @@ namespace ValtaFen
         private static Point pointRotate(Point center, Point p1, double angle)
         {
             Point result = new Point();
-            double angle2 = angle * Math.PI / 180.0;
-            double x = (p1.X - center.X) * Math.Cos(angle2) + (p1.Y - center.Y) * Math.Sin(angle2) + center.X;
-            double y = -(p1.X - center.X) * Math.Sin(angle2) + (p1.Y - center.Y) * Math.Cos(angle2) + center.Y;
+            double radian = angle * Math.PI / 180.0;
+            double x = (p1.X - center.X) * Math.Cos(radian) + (p1.Y - center.Y) * Math.Sin(radian) + center.X;
+            double y = -(p1.X - center.X) * Math.Sin(radian) + (p1.Y - center.Y) * Math.Cos(radian) + center.Y;
             result.X = (int)x;
             result.Y = (int)y;
             return result;

@@ -257,25 +257,25 @@ namespace ValtaFen
 	
 	        if (isTriangle)
 	        {
-		        double distence0 = m_lines[0].GetLength();
-		        double distence1 = m_lines[1].GetLength();
-		        double distence2 = m_lines[2].GetLength();
+		        double distance0 = m_lines[0].GetLength();
+		        double distance1 = m_lines[1].GetLength();
+		        double distance2 = m_lines[2].GetLength();
 		
-                if (!((Math.Abs(distence0 - distence1) > MIN_THRED_EQUAL_LONG * distence0 / 100)
-                    || (Math.Abs(distence0 - distence2) <= MIN_THRED_EQUAL_LONG * distence0 / 100)
-                    || (Math.Abs(distence1 - distence2) <= MIN_THRED_EQUAL_LONG * distence0 / 100)))
+                if (!((Math.Abs(distance0 - distance1) > MIN_THRED_EQUAL_LONG * distance0 / 100)
+                    || (Math.Abs(distance0 - distance2) <= MIN_THRED_EQUAL_LONG * distance0 / 100)
+                    || (Math.Abs(distance1 - distance2) <= MIN_THRED_EQUAL_LONG * distance0 / 100)))
                 {
                     return true;
                 }
-                else if (!((Math.Abs(distence0 - distence1) <= MIN_THRED_EQUAL_LONG * distence0 / 100)
-                    || (Math.Abs(distence0 - distence2) <= MIN_THRED_EQUAL_LONG * distence0 / 100)
-                    || (Math.Abs(distence1 - distence2) > MIN_THRED_EQUAL_LONG * distence0 / 100)))
+                else if (!((Math.Abs(distance0 - distance1) <= MIN_THRED_EQUAL_LONG * distance0 / 100)
+                    || (Math.Abs(distance0 - distance2) <= MIN_THRED_EQUAL_LONG * distance0 / 100)
+                    || (Math.Abs(distance1 - distance2) > MIN_THRED_EQUAL_LONG * distance0 / 100)))
                 {
                     return true;
                 }
-                else if ((Math.Abs(distence0 - distence1) > MIN_THRED_EQUAL_LONG * distence0 / 100)
-                    && (Math.Abs(distence0 - distence2) <= MIN_THRED_EQUAL_LONG * distence0 / 100)
-                    && (Math.Abs(distence1 - distence2) > MIN_THRED_EQUAL_LONG * distence0 / 100))
+                else if ((Math.Abs(distance0 - distance1) > MIN_THRED_EQUAL_LONG * distance0 / 100)
+                    && (Math.Abs(distance0 - distance2) <= MIN_THRED_EQUAL_LONG * distance0 / 100)
+                    && (Math.Abs(distance1 - distance2) > MIN_THRED_EQUAL_LONG * distance0 / 100))
                 {
                     return true;
                 } 
